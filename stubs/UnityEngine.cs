@@ -137,13 +137,14 @@ namespace UnityEngine {
 		public void PlayOneShot (AudioClip clip) { Debug.Log("PlayOneShot " + clip.name); }
 		// The magnitudes of the DFT of a Hamming-windowed block of 2n samples from timeSamples, each divided by 2n.
 		public float[] GetSpectrumData (int numSamples, int channel, FFTWindow window) {
+			var spectrum = new float[numSamples];
+			if (clip == null) return spectrum;
 			int n = numSamples * 2;
 			var block = new double[n];
-			for (int i = 0; i < n && clip != null && timeSamples + i < clip.samples; i++)
+			for (int i = 0; i < n && timeSamples + i < clip.samples; i++)
 				block[i] = clip.data[timeSamples + i] * (0.54 - 0.46 * Math.Cos(2 * Math.PI * i / (n - 1)));
 			var cos = Enumerable.Range(0, n).Select(i => Math.Cos(2 * Math.PI * i / n)).ToArray();
 			var sin = Enumerable.Range(0, n).Select(i => Math.Sin(2 * Math.PI * i / n)).ToArray();
-			var spectrum = new float[numSamples];
 			for (int k = 0; k < numSamples; k++) {
 				double re = 0, im = 0;
 				for (int i = 0, angle = 0; i < n; i++, angle = angle + k < n ? angle + k : angle + k - n) { re += block[i] * cos[angle]; im -= block[i] * sin[angle]; }
