@@ -19,7 +19,7 @@ float pos;
 			if(click== true){
 					// Scrolls down 100 units per second, starting from half this texture's height
 					// minus Bg's height.
-					GameList.localPosition = new Vector2(GameList.position.x,(GetComponent<UITexture>().height/2-Bg.height)-pos);
+					GameList.localPosition = new Vector2(GameList.localPosition.x,(GetComponent<UITexture>().height/2-Bg.height)-pos);
 			}
 	}
 }

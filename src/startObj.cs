@@ -10,7 +10,7 @@ public class StartObj : MonoBehaviour {
 		// Only "Down" moves, and timer resets every frame, so it falls 300 units per second.
 		timer+=Time.deltaTime*300;
 		if(gameObject.name == "Down"){
-			gameObject.transform.localPosition = new Vector2(gameObject.transform.position.x,gameObject.transform.position.y-timer);
+			gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x,gameObject.transform.localPosition.y-timer,gameObject.transform.localPosition.z);
 		timer=0;
 		
 		}

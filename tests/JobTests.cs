@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
 using AMConfigsParser;
 using SoundCloud;
 using UnityEngine;
@@ -182,6 +183,11 @@ public class JobTests {
 		Assert.Equal("POST /connect user=me", request.PostRequest(server + "/connect", "user=me", request.ResponseCookies));
 		Assert.Equal("/callback#user=me", request.ResponseLocation);
 		Assert.Equal("/media/tracks/7/stream.mp3", request.GetStreamUrl(server + "/tracks/7/stream"));
+		// Each answer is closed, so repeated calls hold no more than one connection.
+		Func<int> open = () => IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections().Count(c => c.RemoteEndPoint.Port == new Uri(server).Port && c.State == TcpState.Established);
+		int before = open();
+		for (int i = 0; i < 5; i++) request.GetStreamUrl(server + "/tracks/7/stream");
+		Assert.True(open() - before <= 1);
 		var log = new StringWriter();
 		Console.SetOut(log);
 		request.Print();

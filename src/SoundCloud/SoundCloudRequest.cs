@@ -41,8 +41,8 @@ namespace SoundCloud
             string s = string.Empty;
             try
             {
-                HttpWebResponse responseX = (HttpWebResponse)request.GetResponse();
-                s = responseX.GetResponseHeader("Location");
+                using (HttpWebResponse responseX = (HttpWebResponse)request.GetResponse())
+                    s = responseX.GetResponseHeader("Location");
             }
             catch (WebException ex)
             {
@@ -104,9 +104,12 @@ namespace SoundCloud
             {
                 stream.Write(data, 0, data.Length);
             }
-            var response = (HttpWebResponse)request.GetResponse();
-            ResponseLocation = response.GetResponseHeader("Location");
-            return new StreamReader(response.GetResponseStream()).ReadToEnd();
+            using (var response = (HttpWebResponse)request.GetResponse())
+            using (var reader = new StreamReader(response.GetResponseStream()))
+            {
+                ResponseLocation = response.GetResponseHeader("Location");
+                return reader.ReadToEnd();
+            }
         }
 
         public void Print()
