@@ -19,7 +19,7 @@ public class TutorCheck : MonoBehaviour
 			HAND.GetComponent<UITexture>().alpha =1;
 			// The hand becomes fully visible, then fades by 0.01 per frame, about 100 frames. A
 			// quick second press runs a second fade alongside the first.
-			StartCoroutine(minus());
+			StartCoroutine(FadeHand());
 			click = true;
 		}
 		else{
@@ -27,11 +27,11 @@ public class TutorCheck : MonoBehaviour
 			HAND.transform.GetChild(0).GetComponent<UITexture>().mainTexture = Resources.Load("cross") as Texture;
 			PlayerPrefs.SetInt("TutHand",0);
 			HAND.GetComponent<UITexture>().alpha =1;
-			StartCoroutine(minus());
+			StartCoroutine(FadeHand());
 			click = false;
 		}}
 	}
-IEnumerator minus(){
+IEnumerator FadeHand(){
 	while(HAND.GetComponent<UITexture>().alpha>0){
 	HAND.GetComponent<UITexture>().alpha-=0.01f;
 	yield return null;

@@ -41,8 +41,8 @@ namespace SoundCloud
             string s = string.Empty;
             try
             {
-                using (HttpWebResponse responseX = (HttpWebResponse)request.GetResponse())
-                    s = responseX.GetResponseHeader("Location");
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                    s = response.GetResponseHeader("Location");
             }
             catch (WebException ex)
             {
