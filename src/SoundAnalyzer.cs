@@ -13,7 +13,7 @@ public class SoundAnalyzer : MonoBehaviour {
 			var res = GetSum(spectrum);
 			// A beat is any frame whose 1024 bins sum above 0.001 × sensitivity, which is 0.1 at
 			// 100.
-			beat = res > 0.001f * sensitivity ? true : false;
+			beat = res > 0.001f * sensitivity;
 			cube.localScale = beat ? new Vector3(1,1.5f,1) : Vector3.one;
 			yield return new WaitForEndOfFrame();
 		}

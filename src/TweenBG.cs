@@ -12,7 +12,7 @@ float pos;
 				click = true;
 			}
 			void CreateObj(){
-				var obj =Instantiate(prefab);
+				Instantiate(prefab);
 			}
 	// Update is called once per frame
 	void Update () {	pos+= Time.deltaTime*100;

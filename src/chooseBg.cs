@@ -10,7 +10,7 @@ void  OnClick ()
 		foreach(GameObject obj in GameObject.FindGameObjectsWithTag("bgIcon")){
 				obj.transform.GetChild(1).GetComponent<UITexture>().alpha = 0;
 
-				obj.GetComponent<UITexture>().mainTexture = Resources.Load(obj.gameObject.name) as Texture;
+				obj.GetComponent<UITexture>().mainTexture = Resources.Load(obj.name) as Texture;
 
 			}
 			gameObject.transform.GetChild(1).GetComponent<UITexture>().alpha = 1;
@@ -36,7 +36,7 @@ Bg = GameObject.Find("BG").GetComponent<UITexture>();
 					foreach(GameObject obj in GameObject.FindGameObjectsWithTag("bgIcon")){
 					obj.transform.GetChild(1).GetComponent<UITexture>().alpha = 0;
 
-					obj.GetComponent<UITexture>().mainTexture = Resources.Load(obj.gameObject.name) as Texture;
+					obj.GetComponent<UITexture>().mainTexture = Resources.Load(obj.name) as Texture;
 				}
 					gameObject.transform.GetChild(1).GetComponent<UITexture>().alpha = 1;
 					gameObject.GetComponent<UITexture>().mainTexture = Resources.Load(gameObject.name+"on") as Texture;

@@ -37,7 +37,6 @@ namespace UnityEngine {
 		public Transform transform;
 		internal List<Component> components = new List<Component>();
 		public GameObject (string name) { this.name = name; transform = (Transform)AddComponent(typeof(Transform)); Scene.objects.Add(this); }
-		public GameObject gameObject { get { return this; } }
 		public void SetActive (bool value) { activeSelf = value; }
 		public Component AddComponent (Type componentType) {
 			var component = (Component)Activator.CreateInstance(componentType);
